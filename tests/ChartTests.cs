@@ -1,0 +1,99 @@
+using System;
+using System.Drawing;
+using StockSearch;
+using Xunit;
+
+public class ChartTests
+{
+	// Each day opens at the previous close; high and low lie one above and below the body.
+	static StockItems Prices(Func<int, float> close, int days = 30)
+	{
+		StockItems items = new StockItems();
+		for (int i = 0; i < days; i++)
+		{
+			float open = close(Math.Max(i - 1, 0)), c = close(i);
+			items.Add(new StockItem { Stock_date = new DateTime(2026, 1, 1).AddDays(i), Open = open, Close = c,
+				High = Math.Max(open, c) + 1, Low = Math.Min(open, c) - 1 });
+		}
+		return items;
+	}
+
+	// Runs the chain as a caller does, on 10 displayed days.
+	static ChartCanvas Draw(ChartGraphComponent chart, StockItems items)
+	{
+		chart.setRawData(items);
+		chart.calc();
+		ChartCanvas canvas = new ChartCanvas(100, 40, 10, new Font(FontFamily.GenericSansSerif, 8));
+		chart.predraw(canvas);
+		chart.draw(canvas);
+		return canvas;
+	}
+
+	static int BarX(ChartCanvas canvas, int bar) => canvas.BarWidth / 2 + (canvas.BarWidth + canvas.BarSpace) * bar;
+
+	static void AssertPixel(Color expected, ChartCanvas canvas, string rowName, int bar, float value)
+	{
+		ChartCanvas.ChartRow row = canvas.GetBitmapByName(rowName);
+		Assert.Equal(expected.ToArgb(), row.mainColumn.GetPixel(BarX(canvas, bar), row.CalcYPosition(value)).ToArgb());
+	}
+
+	static float Alternate(int i) => i % 2 == 0 ? 10 : 20;
+
+	[Fact]
+	public void CandlesAreHollowWhenRisingAndSkyBlueWhenFalling()
+	{
+		ChartCanvas canvas = Draw(new ChartGraphCandle(new ChartGraphDayString(new ChartGraphBasic())), Prices(Alternate));
+		// Day 20 (bar 0) falls from 20 to 10, day 21 (bar 1) rises from 10 to 20.
+		// Grid lines lie on odd values here.
+		AssertPixel(Color.SkyBlue, canvas, "MainChart", 0, 14);
+		AssertPixel(Color.Black, canvas, "MainChart", 1, 14);
+		AssertPixel(Color.White, canvas, "MainChart", 1, 20);
+	}
+
+	[Fact]
+	public void DayStringRowGetsDates()
+	{
+		ChartCanvas canvas = Draw(new ChartGraphDayString(new ChartGraphBasic()), Prices(Alternate));
+		Bitmap dates = canvas.GetBitmapByName("DayString").mainColumn;
+		bool drawn = false;
+		for (int x = BarX(canvas, 0); x < BarX(canvas, 0) + 30; x++)
+			for (int y = 0; y < dates.Height; y++)
+				drawn |= dates.GetPixel(x, y).ToArgb() != Color.Black.ToArgb();
+		Assert.True(drawn);
+	}
+
+	[Fact]
+	public void ScreeningPassesThroughChain()
+	{
+		ChartGraphComponent chart = new ChartGraphRSI(new ChartGraphCandle(new ChartGraphBasic()));
+		chart.setRawData(Prices(Alternate));
+		chart.calc();
+		Assert.True(chart.screening());
+	}
+
+	[Fact]
+	public void GridRoundsAndWidens()
+	{
+		ChartCanvas.ChartRow.Grid grid = new ChartCanvas.ChartRow.Grid();
+		grid.calcRound(947, 1003);   // swapped, range 56: round 1
+		Assert.Equal(new[] { 1003f, 947f, 1f }, new[] { grid.High, grid.Low, grid.Round });
+		grid.calcRound(1100, 909);   // widens to range 191: round 10
+		Assert.Equal(new[] { 1100f, 900f, 10f }, new[] { grid.High, grid.Low, grid.Round });
+		grid.calcRoundByArray(new float[] { 5000 }, 1);
+		Assert.Equal(1100f, grid.High);
+
+		grid = new ChartCanvas.ChartRow.Grid();
+		grid.calcRound(150, 3);
+		Assert.Equal(0f, grid.Low);
+	}
+
+	[Fact]
+	public void CanvasFindsRowsByNameAndID()
+	{
+		ChartCanvas canvas = new ChartCanvas(100, 40, 10, new Font(FontFamily.GenericSansSerif, 8));
+		Assert.Same(canvas.GetBitmapByName("MainChart"), canvas.createRow("MainChart", 50));
+		Assert.Equal(1, canvas.GetNbBitmap());
+		Assert.Null(canvas.GetBitmapByID(-1));
+		Assert.Null(canvas.GetBitmapByID(1));
+	}
+}
