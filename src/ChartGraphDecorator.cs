@@ -62,6 +62,24 @@ namespace StockSearch
 		{
 			component.draw(canvas);
 		}
+
+		/// <summary> 表示範囲の数値を、各バーの位置を結ぶ線として列に描画します。</summary>
+		/// <param name="canvas">ChartCanvas</param>
+		/// <param name="row">描画する列です。</param>
+		/// <param name="data">描画する数値です。末尾が最新の日付です。</param>
+		/// <param name="color">線の色です。</param>
+		protected void drawLine(ChartCanvas canvas, ChartCanvas.ChartRow row, float[] data, Color color)
+		{
+			Graphics g = Graphics.FromImage(row.mainColumn);
+			Point[] points = new Point[canvas.DisplaySpan];
+			for(int index = 0; index < canvas.DisplaySpan; index ++)
+			{
+				points[index] = new Point(
+					canvas.BarWidth / 2 + (canvas.BarWidth + canvas.BarSpace) * index,
+					row.CalcYPosition(data[data.Length - canvas.DisplaySpan + index]));
+			}
+			g.DrawLines(new Pen(color), points);
+		}
 	}
 	/// <summary>
 	/// ChartGraphFloat1 は、高低計算までは基本クラスに任せ、
@@ -88,6 +106,14 @@ namespace StockSearch
 				calcData, 
 				calcData.Length - canvas.DisplaySpan);
 		}
+
+		/*	ChartGraphFloat1.draw は base.draw を呼び出した後、
+		 * 表示範囲の calcData を MainChart に線で描画します。 */
+		public override void draw(ChartCanvas canvas)
+		{
+			base.draw(canvas);
+			drawLine(canvas, canvas.GetBitmapByName("MainChart"), calcData, Color.Yellow);
+		}
 	}
 	/// <summary>
 	/// ChartGraphFloat2 は、高低計算までは基本クラスに任せ、
@@ -113,6 +139,16 @@ namespace StockSearch
 			row.grid.calcRoundByArray(
 				calcData[1], 
 				calcData.Length - canvas.DisplaySpan);
+		}
+
+		/*	ChartGraphFloat2.draw は base.draw を呼び出した後、
+		 * 表示範囲の calcData[0] と calcData[1] を MainChart に線で描画します。 */
+		public override void draw(ChartCanvas canvas)
+		{
+			base.draw(canvas);
+			ChartCanvas.ChartRow row = canvas.GetBitmapByName("MainChart");
+			drawLine(canvas, row, calcData[0], Color.Magenta);
+			drawLine(canvas, row, calcData[1], Color.Magenta);
 		}
 	}
 
@@ -456,6 +492,16 @@ namespace StockSearch
 				(float[])calcData[2], 
 				calcData.Length - canvas.DisplaySpan);
 		}
+
+		/*	ChartGraphBolingerP.draw は、base.draw を呼び出した後、
+		 * 	BolingerP の列にグリッドと幅の比率 calcData[2] の線を描画します。 */
+		public override void draw(ChartCanvas canvas)
+		{
+			base.draw(canvas);
+			ChartCanvas.ChartRow row = canvas.GetBitmapByName("BolingerP");
+			row.drawGrid();
+			drawLine(canvas, row, calcData[2], Color.Orange);
+		}
 	}
 
 	/// <summary>
@@ -734,6 +780,16 @@ namespace StockSearch
 				100.0f, 
 				0.0f, 
 				20.0f);
+		}
+
+		// ChartGraphRSI.draw は、基本クラスの draw を呼び出した後で、
+		// RSI の列にグリッドと calcData の線を描画します。
+		public override void draw(ChartCanvas canvas)
+		{
+			base.draw(canvas);
+			ChartCanvas.ChartRow row = canvas.GetBitmapByName("RSI");
+			row.drawGrid();
+			drawLine(canvas, row, calcData, Color.Lime);
 		}
 	}
 }

@@ -72,6 +72,43 @@ public class ChartTests
 	}
 
 	[Fact]
+	public void AverageLineFollowsSpan()
+	{
+		ChartGraphComponent chart = new ChartGraphAverage(new ChartGraphCandle(new ChartGraphBasic()));
+		// Closes 10 + day; bar 3 is day 23: closes 14..33 average 23.5, with span 5 closes 29..33 average 31.
+		AssertPixel(Color.Yellow, Draw(chart, Prices(i => 10 + i)), "MainChart", 3, 23.5f);
+		chart.setParam("span", "5");
+		AssertPixel(Color.Yellow, Draw(chart, Prices(i => 10 + i)), "MainChart", 3, 31);
+	}
+
+	[Fact]
+	public void BollingerBandsLieTwoDeviationsFromMean()
+	{
+		// Closes alternate 10 and 20: mean 15, deviation 5.
+		ChartCanvas canvas = Draw(new ChartGraphBolinger(new ChartGraphCandle(new ChartGraphBasic())), Prices(Alternate));
+		AssertPixel(Color.Magenta, canvas, "MainChart", 2, 25);
+		AssertPixel(Color.Magenta, canvas, "MainChart", 2, 5);
+	}
+
+	[Fact]
+	public void BolingerPRowDrawsBandWidthPercent()
+	{
+		// Band width 20 in % of the close: 200 on a day closing at 10 (bar 0), 100 at 20 (bar 1).
+		ChartCanvas canvas = Draw(new ChartGraphBolingerP(new ChartGraphBasic()), Prices(Alternate));
+		AssertPixel(Color.Orange, canvas, "BolingerP", 0, 200);
+		AssertPixel(Color.Orange, canvas, "BolingerP", 1, 100);
+	}
+
+	[Fact]
+	public void RsiRowDrawsRsi()
+	{
+		// Rising by 1 a day gives 100; a fall of 13 on day 25 (bar 5) brings losses level with gains: 50.
+		ChartCanvas canvas = Draw(new ChartGraphRSI(new ChartGraphBasic()), Prices(i => i < 25 ? 100 + i : 86 + i));
+		AssertPixel(Color.Lime, canvas, "RSI", 4, 100);
+		AssertPixel(Color.Lime, canvas, "RSI", 5, 50);
+	}
+
+	[Fact]
 	public void GridRoundsAndWidens()
 	{
 		ChartCanvas.ChartRow.Grid grid = new ChartCanvas.ChartRow.Grid();
