@@ -107,9 +107,9 @@ namespace StockSearch
 						round *= 10.0f;
 					}
 					round /= 100;
-					high = (int)((high + round - 1) / round) * round;
+					high = (float)(Math.Ceiling((decimal)high / (decimal)round) * (decimal)round);
 					float ptlow = low;
-					low = (int)((low - round + 1) / round) * round;
+					low = (float)(Math.Floor((decimal)low / (decimal)round) * (decimal)round);
 					if(ptlow >= 0 && low < 0)
 					{
 						low = 0;

@@ -125,6 +125,21 @@ public class ChartTests
 	}
 
 	[Fact]
+	public void GridKeepsDataInsideAndStaysOnRepeat()
+	{
+		ChartCanvas.ChartRow.Grid grid = new ChartCanvas.ChartRow.Grid();
+		grid.calcRound(504.6f, 490.9f);   // range under 100: round 0.1
+		float high = grid.High, low = grid.Low;
+		Assert.True(high >= 504.6f && low <= 490.9f, high + " " + low);
+		grid.calcRound(504.6f, 490.9f);
+		Assert.Equal(new[] { high, low }, new[] { grid.High, grid.Low });
+
+		grid = new ChartCanvas.ChartRow.Grid();
+		grid.calcRound(5, -3.25f);
+		Assert.True(grid.Low <= -3.25f, grid.Low.ToString());
+	}
+
+	[Fact]
 	public void CanvasFindsRowsByNameAndID()
 	{
 		ChartCanvas canvas = new ChartCanvas(100, 40, 10, new Font(FontFamily.GenericSansSerif, 8));
