@@ -747,7 +747,7 @@ namespace StockSearch
 			aveU /= rspan - 1;
 			aveD /= rspan - 1;
 
-			for(int rpan2 = rspan + 1; rpan2 < (int)itmList.Count; rpan2 ++)
+			for(int rpan2 = rspan; rpan2 < (int)itmList.Count; rpan2 ++)
 			{
 				float rsb = 0.0f;
 				rsb = itmList[rpan2].Close - itmList[rpan2 - 1].Close;

@@ -102,10 +102,9 @@ public class ChartTests
 	[Fact]
 	public void RsiRowDrawsRsi()
 	{
-		// Rising by 1 a day gives 100; a fall of 13 on day 25 (bar 5) brings losses level with gains: 50.
-		ChartCanvas canvas = Draw(new ChartGraphRSI(new ChartGraphBasic()), Prices(i => i < 25 ? 100 + i : 86 + i));
-		AssertPixel(Color.Lime, canvas, "RSI", 4, 100);
-		AssertPixel(Color.Lime, canvas, "RSI", 5, 50);
+		// Rising by 1 a day; day 14 (bar 0), the first with 14 changes, falls by 13: 13 gained, 13 lost, RSI 50.
+		ChartCanvas canvas = Draw(new ChartGraphRSI(new ChartGraphBasic()), Prices(i => i < 14 ? 100 + i : 86 + i, 24));
+		AssertPixel(Color.Lime, canvas, "RSI", 0, 50);
 	}
 
 	[Fact]
