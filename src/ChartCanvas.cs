@@ -211,8 +211,8 @@ namespace StockSearch
 				Graphics g2 = Graphics.FromImage(mainColumn);
 				Pen pen = new Pen(Color.White); 
 				pen.DashStyle = DashStyle.Dot;
-				int div = 1;
-				div = (int) (((int) (grid.Range / (height / 50)) / grid.Round) * grid.Round);
+				float div = 1;
+				div = (int) (grid.Range / (height / 50) / grid.Round) * grid.Round;
 				if(div > 0)
 				{
 					for(float value = grid.Low; value <= grid.High; value += div)
@@ -234,11 +234,14 @@ namespace StockSearch
 						g.DrawString(
 							value.ToString(), 
 							messageFont, 
-							new SolidBrush(Color.White), 
+							Brushes.White, 
 							0, 
 							stringYPosition);
 					}
 				}
+				g.Dispose();
+				g2.Dispose();
+				pen.Dispose();
 			}
 
 			/// <summary>
@@ -324,7 +327,7 @@ namespace StockSearch
 
 			Graphics g = Graphics.FromImage(tmpRow.mainColumn);
 			g.FillRectangle(
-				new SolidBrush(Color.Black),
+				Brushes.Black,
 				0,
 				0,
 				MainWidth,
@@ -332,7 +335,7 @@ namespace StockSearch
 
 			Graphics g2 = Graphics.FromImage(tmpRow.subColumn);
 			g2.FillRectangle(
-				new SolidBrush(Color.Black),
+				Brushes.Black,
 				0,
 				0,
 				MainWidth,
@@ -343,6 +346,9 @@ namespace StockSearch
 				int ydoc = -BarSpace / 2 + (BarWidth + BarSpace) * x;
 				g.DrawLine(pen, ydoc, 0, ydoc, aHeight);
 			}
+			g.Dispose();
+			g2.Dispose();
+			pen.Dispose();
 
 			chartRows.Add(tmpRow);
 			return tmpRow;

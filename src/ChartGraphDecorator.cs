@@ -78,7 +78,10 @@ namespace StockSearch
 					canvas.BarWidth / 2 + (canvas.BarWidth + canvas.BarSpace) * index,
 					row.CalcYPosition(data[data.Length - canvas.DisplaySpan + index]));
 			}
-			g.DrawLines(new Pen(color), points);
+			Pen pen = new Pen(color);
+			g.DrawLines(pen, points);
+			pen.Dispose();
+			g.Dispose();
 		}
 	}
 	/// <summary>
@@ -328,11 +331,11 @@ namespace StockSearch
 			for(int index2 = bspan - 1; index2 < itmList.Count; index2 ++)
 			{
 				// 分散のみ計算
-				float sum = 0;
-				float dist = 0;
+				double sum = 0;
+				double dist = 0;
 				for(int index3 = index2 - (bspan - 1); index3 <= index2; index3 ++)
 				{
-					sum += itmList[index3].Close * itmList[index3].Close;
+					sum += (double)itmList[index3].Close * itmList[index3].Close;
 					dist += itmList[index3].Close;
 				}
 				// 分散計算終了　標準偏差
@@ -351,9 +354,12 @@ namespace StockSearch
 			calcData[0] = (float[])dataList.ToArray(typeof(float));
 			calcData[1] = (float[])fdataList.ToArray(typeof(float));
 //ボリンジャーバンド追加分　終わり
-			float[] newData = new float[dataList.Count - (bspan - 1)];
-			dataList.CopyTo(bspan - 1, newData, 0, dataList.Count - (bspan - 1));
-			fdataList.CopyTo(bspan - 1, newData, 0, fdataList.Count - (bspan - 1));
+			if(dataList.Count >= bspan - 1)
+			{
+				float[] newData = new float[dataList.Count - (bspan - 1)];
+				dataList.CopyTo(bspan - 1, newData, 0, dataList.Count - (bspan - 1));
+				fdataList.CopyTo(bspan - 1, newData, 0, fdataList.Count - (bspan - 1));
+			}
 		}
 
 		/* ChartGraphBolinger.predraw は 基本クラス
@@ -443,11 +449,11 @@ namespace StockSearch
 			for(int index2 = bspan - 1; index2 < itmList.Count; index2 ++)
 			{
 				// 分散のみ計算
-				float sum = 0;
-				float dist = 0;
+				double sum = 0;
+				double dist = 0;
 				for(int index3 = index2 - (bspan - 1); index3 <= index2; index3 ++)
 				{
-					sum += itmList[index3].Close * itmList[index3].Close;
+					sum += (double)itmList[index3].Close * itmList[index3].Close;
 					dist += itmList[index3].Close;
 				}
 				// 分散計算終了　標準偏差
@@ -476,9 +482,12 @@ namespace StockSearch
 			calcData[0] = (float[])dataList.ToArray(typeof(float));
 			calcData[1] = (float[])fdataList.ToArray(typeof(float));
 			calcData[2] = (float[])dstardataList.ToArray(typeof(float));
-			float[] newData = new float[dataList.Count - (bspan - 1)];
-			dataList.CopyTo(bspan - 1, newData, 0, dataList.Count - (bspan - 1));
-			fdataList.CopyTo(bspan - 1, newData, 0, fdataList.Count - (bspan - 1));
+			if(dataList.Count >= bspan - 1)
+			{
+				float[] newData = new float[dataList.Count - (bspan - 1)];
+				dataList.CopyTo(bspan - 1, newData, 0, dataList.Count - (bspan - 1));
+				fdataList.CopyTo(bspan - 1, newData, 0, fdataList.Count - (bspan - 1));
+			}
 		}
 
 		/*	ChartGraphBolingerP.predraw は、base.predraw を呼び出した後、描画に必要な
@@ -627,6 +636,8 @@ namespace StockSearch
 				}
 				barXpos += canvas.BarWidth + canvas.BarSpace;
 			}
+			g2.Dispose();
+			p3.Dispose();
 		}
 	}
 
@@ -671,10 +682,12 @@ namespace StockSearch
 				g2.DrawString(
 					s.Stock_date.ToString("MM/dd"),
 					canvas.messageFont,
-					new SolidBrush(Color.White),
+					Brushes.White,
 					arrayPos,
 					0.0f);
 			}
+			g2.Dispose();
+			p2.Dispose();
 			
 			
 		}
@@ -732,7 +745,7 @@ namespace StockSearch
 			float aveU = 0;
 			float aveD = 0;
 			int rpan = 0;
-			for(rpan = 1; rpan < rspan; rpan ++)
+			for(rpan = 1; rpan < rspan && rpan < itmList.Count; rpan ++)
 			{
 				float rsb = itmList[rpan].Close - itmList[rpan - 1].Close;
 				if(rsb > 0)

@@ -39,6 +39,14 @@ public class ChartTests
 
 	static float Alternate(int i) => i % 2 == 0 ? 10 : 20;
 
+	static bool AnyDrawn(Bitmap bitmap, int fromX, int toX)
+	{
+		for (int x = fromX; x < toX; x++)
+			for (int y = 0; y < bitmap.Height; y++)
+				if (bitmap.GetPixel(x, y).ToArgb() != Color.Black.ToArgb()) return true;
+		return false;
+	}
+
 	[Fact]
 	public void CandlesAreHollowWhenRisingAndSkyBlueWhenFalling()
 	{
@@ -48,18 +56,18 @@ public class ChartTests
 		AssertPixel(Color.SkyBlue, canvas, "MainChart", 0, 14);
 		AssertPixel(Color.Black, canvas, "MainChart", 1, 14);
 		AssertPixel(Color.White, canvas, "MainChart", 1, 20);
+
+		// Range 99..103: grid steps under 1 still get value labels.
+		canvas = Draw(new ChartGraphCandle(new ChartGraphBasic()), Prices(i => 100 + i % 3));
+		Bitmap labels = canvas.GetBitmapByName("MainChart").subColumn;
+		Assert.True(AnyDrawn(labels, 0, labels.Width));
 	}
 
 	[Fact]
 	public void DayStringRowGetsDates()
 	{
 		ChartCanvas canvas = Draw(new ChartGraphDayString(new ChartGraphBasic()), Prices(Alternate));
-		Bitmap dates = canvas.GetBitmapByName("DayString").mainColumn;
-		bool drawn = false;
-		for (int x = BarX(canvas, 0); x < BarX(canvas, 0) + 30; x++)
-			for (int y = 0; y < dates.Height; y++)
-				drawn |= dates.GetPixel(x, y).ToArgb() != Color.Black.ToArgb();
-		Assert.True(drawn);
+		Assert.True(AnyDrawn(canvas.GetBitmapByName("DayString").mainColumn, BarX(canvas, 0), BarX(canvas, 0) + 30));
 	}
 
 	[Fact]
@@ -88,6 +96,12 @@ public class ChartTests
 		ChartCanvas canvas = Draw(new ChartGraphBolinger(new ChartGraphCandle(new ChartGraphBasic())), Prices(Alternate));
 		AssertPixel(Color.Magenta, canvas, "MainChart", 2, 25);
 		AssertPixel(Color.Magenta, canvas, "MainChart", 2, 5);
+
+		// Flat closes: no deviation, both bands on the close.
+		canvas = Draw(new ChartGraphBolinger(new ChartGraphCandle(new ChartGraphBasic())), Prices(i => 3000.25f));
+		AssertPixel(Color.Magenta, canvas, "MainChart", 0, 3000.25f);
+		// Fewer days than the span: bands stay 0.
+		AssertPixel(Color.Magenta, Draw(new ChartGraphBolinger(new ChartGraphBasic()), Prices(Alternate, 10)), "MainChart", 0, 0);
 	}
 
 	[Fact]
@@ -97,6 +111,8 @@ public class ChartTests
 		ChartCanvas canvas = Draw(new ChartGraphBolingerP(new ChartGraphBasic()), Prices(Alternate));
 		AssertPixel(Color.Orange, canvas, "BolingerP", 0, 200);
 		AssertPixel(Color.Orange, canvas, "BolingerP", 1, 100);
+		AssertPixel(Color.Orange, Draw(new ChartGraphBolingerP(new ChartGraphBasic()), Prices(i => 3000.25f)), "BolingerP", 0, 0);
+		AssertPixel(Color.Orange, Draw(new ChartGraphBolingerP(new ChartGraphBasic()), Prices(Alternate, 10)), "BolingerP", 0, 0);
 	}
 
 	[Fact]
@@ -105,6 +121,8 @@ public class ChartTests
 		// Rising by 1 a day; day 14 (bar 0), the first with 14 changes, falls by 13: 13 gained, 13 lost, RSI 50.
 		ChartCanvas canvas = Draw(new ChartGraphRSI(new ChartGraphBasic()), Prices(i => i < 14 ? 100 + i : 86 + i, 24));
 		AssertPixel(Color.Lime, canvas, "RSI", 0, 50);
+		// Fewer days than the span: no RSI yet, 0.
+		AssertPixel(Color.Lime, Draw(new ChartGraphRSI(new ChartGraphBasic()), Prices(Alternate, 10)), "RSI", 0, 0);
 	}
 
 	[Fact]
@@ -127,7 +145,7 @@ public class ChartTests
 	public void GridKeepsDataInsideAndStaysOnRepeat()
 	{
 		ChartCanvas.ChartRow.Grid grid = new ChartCanvas.ChartRow.Grid();
-		grid.calcRound(504.6f, 490.9f);   // range under 100: round 0.1
+		grid.calcRound(504.6f, 490.9f);   // range 13.7: round 1
 		float high = grid.High, low = grid.Low;
 		Assert.True(high >= 504.6f && low <= 490.9f, high + " " + low);
 		grid.calcRound(504.6f, 490.9f);
