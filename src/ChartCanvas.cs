@@ -95,8 +95,7 @@ namespace StockSearch
 	
 					if(high < low)
 					{
-						float tmp;
-						tmp = high;
+						float tmp = high;
 						high = low;
 						low = tmp;
 					}
@@ -108,9 +107,9 @@ namespace StockSearch
 					}
 					round /= 100;
 					high = (float)(Math.Ceiling((decimal)high / (decimal)round) * (decimal)round);
-					float ptlow = low;
+					float unroundedLow = low;
 					low = (float)(Math.Floor((decimal)low / (decimal)round) * (decimal)round);
-					if(ptlow >= 0 && low < 0)
+					if(unroundedLow >= 0 && low < 0)
 					{
 						low = 0;
 					}
@@ -211,8 +210,7 @@ namespace StockSearch
 				Graphics g2 = Graphics.FromImage(mainColumn);
 				Pen pen = new Pen(Color.White); 
 				pen.DashStyle = DashStyle.Dot;
-				float div = 1;
-				div = (int) (grid.Range / (height / 50) / grid.Round) * grid.Round;
+				float div = (int) (grid.Range / (height / 50) / grid.Round) * grid.Round;
 				if(div > 0)
 				{
 					for(float value = grid.Low; value <= grid.High; value += div)
@@ -251,10 +249,8 @@ namespace StockSearch
 			/// <returns>描画位置</returns> 
 			public int CalcYPosition(float f)
 			{
-				int retval;
-				retval = height - 
+				return height - 
 					(int)((f - grid.Low) / grid.Range * (height - 8)) - 4;
-				return retval;
 			}
 
 		}
@@ -343,8 +339,8 @@ namespace StockSearch
 
 			for(int x = 0; x <= displaySpan; x+= 10)
 			{
-				int ydoc = -BarSpace / 2 + (BarWidth + BarSpace) * x;
-				g.DrawLine(pen, ydoc, 0, ydoc, aHeight);
+				int xPos = -BarSpace / 2 + (BarWidth + BarSpace) * x;
+				g.DrawLine(pen, xPos, 0, xPos, aHeight);
 			}
 			g.Dispose();
 			g2.Dispose();
