@@ -239,7 +239,7 @@ namespace StockSearch
 				float dsd
 					= (float)System.Math.Sqrt((aspan * sum - dist * dist)) 
 					/ aspan;
-				sdList.Add((float)dsd);
+				sdList.Add(dsd);
 			}
 			// 表示データの作成
 			for(int index3 = 0;
@@ -249,7 +249,6 @@ namespace StockSearch
 				dataList.Add((float)(((float)midList[index3])));
 				fdataList.Add((float)(((float)midList[index3])));
 			}
-			calcData = new float[itmList.Count];
 			calcData = (float[])dataList.ToArray(typeof(float));
 		}
 
@@ -342,12 +341,12 @@ namespace StockSearch
 				float dsd 
 					= (float)System.Math.Sqrt((bspan * sum - dist * dist)) 
 					/ bspan;
-				sdList.Add((float)dsd);
+				sdList.Add(dsd);
 			}
 			for(int index3 = 0; index3 < itmList.Count; index3 ++)
 			{
-				dataList.Add((float)(((float)midList[index3]) + factor * ((float)sdList[index3])));
-				fdataList.Add((float)(((float)midList[index3]) - factor * ((float)sdList[index3])));
+				dataList.Add((float)((float)midList[index3] + factor * (float)sdList[index3]));
+				fdataList.Add((float)((float)midList[index3] - factor * (float)sdList[index3]));
 			}
 //ボリンジャーバンド追加分　始まり
 			calcData = new float[itmList.Count][];
@@ -459,15 +458,15 @@ namespace StockSearch
 				// 分散計算終了　標準偏差
 				float dsd
 					= (float)System.Math.Sqrt((bspan * sum - dist * dist)) / bspan;
-				sdList.Add((float)dsd);
+				sdList.Add(dsd);
 
 			}
 			for(int index3 = 0; index3 < itmList.Count; index3 ++)
 			{
 				float upperB
-					= (float)((float)midList[index3]) + (float)factor * (float)sdList[index3];
+					= (float)midList[index3] + (float)factor * (float)sdList[index3];
 				float lowerB
-					= (float)((float)midList[index3]) - (float)factor * (float)sdList[index3];
+					= (float)midList[index3] - (float)factor * (float)sdList[index3];
 				dataList.Add(upperB);
 				fdataList.Add(lowerB);
 				float dstar = 0.0f;
@@ -498,7 +497,7 @@ namespace StockSearch
 			ChartCanvas.ChartRow row
 				= canvas.createRow("BolingerP", 150);
 			row.grid.calcRoundByArray(
-				(float[])calcData[2], 
+				calcData[2], 
 				calcData.Length - canvas.DisplaySpan);
 		}
 
@@ -545,7 +544,7 @@ namespace StockSearch
 			float low = 
 				s[s.Count - canvas.DisplaySpan].Low;
 			for(int index = 0; 
-				index < (int)(canvas.DisplaySpan); 
+				index < canvas.DisplaySpan; 
 				index ++)
 			{
 				if(high < s[s.Count - canvas.DisplaySpan + index].High)
@@ -576,19 +575,19 @@ namespace StockSearch
 
 			row.drawGrid();
 
-			int barXpos = 0 + canvas.BarWidth / 2;
-			for(int index = 0; index < (int)(canvas.DisplaySpan); index ++)
+			int barXpos = canvas.BarWidth / 2;
+			for(int index = 0; index < canvas.DisplaySpan; index ++)
 			{
 				StockItem item = 
 					s[s.Count - canvas.DisplaySpan + index];
 				int openYpos = 
-					row.CalcYPosition((float)item.Open);
+					row.CalcYPosition(item.Open);
 				int closeYpos = 
-					row.CalcYPosition((float)item.Close);
+					row.CalcYPosition(item.Close);
 				int highYpos = 
-					row.CalcYPosition((float)item.High);
+					row.CalcYPosition(item.High);
 				int lowYpos = 
-					row.CalcYPosition((float)item.Low);
+					row.CalcYPosition(item.Low);
 				if(lowYpos > openYpos)
 				{
 					g2.DrawLine(
@@ -669,10 +668,9 @@ namespace StockSearch
 			StockItems itmList = RawStockData();
 			ChartCanvas.ChartRow row2 = canvas.GetBitmapByName("DayString");
 			Graphics g2 = Graphics.FromImage(row2.mainColumn);
-			Pen p2 = new Pen(Color.White);
 			row2.drawGrid();
 			for(int index = 0; 
-				index < (int)(canvas.DisplaySpan); 
+				index < canvas.DisplaySpan; 
 				index += 10)
 			{
 				int arrayPos
@@ -687,7 +685,6 @@ namespace StockSearch
 					0.0f);
 			}
 			g2.Dispose();
-			p2.Dispose();
 			
 			
 		}
@@ -744,8 +741,7 @@ namespace StockSearch
 
 			float aveU = 0;
 			float aveD = 0;
-			int rpan = 0;
-			for(rpan = 1; rpan < rspan && rpan < itmList.Count; rpan ++)
+			for(int rpan = 1; rpan < rspan && rpan < itmList.Count; rpan ++)
 			{
 				float rsb = itmList[rpan].Close - itmList[rpan - 1].Close;
 				if(rsb > 0)
@@ -760,10 +756,9 @@ namespace StockSearch
 			aveU /= rspan - 1;
 			aveD /= rspan - 1;
 
-			for(int rpan2 = rspan; rpan2 < (int)itmList.Count; rpan2 ++)
+			for(int rpan2 = rspan; rpan2 < itmList.Count; rpan2 ++)
 			{
-				float rsb = 0.0f;
-				rsb = itmList[rpan2].Close - itmList[rpan2 - 1].Close;
+				float rsb = itmList[rpan2].Close - itmList[rpan2 - 1].Close;
 				aveU *= rspan - 1;
 				aveD *= rspan - 1;
 				if(rsb > 0)
@@ -776,10 +771,9 @@ namespace StockSearch
 				}
 				aveU /= rspan;
 				aveD /= rspan;
-				dataList.Add((float)(aveU / (aveU + aveD) * 100));
+				dataList.Add(aveU / (aveU + aveD) * 100);
 			}
 
-			calcData = new float[itmList.Count];
 			calcData = (float[])dataList.ToArray(typeof(float));
 		}
 
