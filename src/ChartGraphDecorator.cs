@@ -189,15 +189,14 @@ namespace StockSearch
 		}
 		/* ChartGraphAverage.calc は、基本のクラスの calc を呼び出すことにより、
 		 * データの更新を行った後で、計算を開始します。
-		 * 株価のデータと ArrayList の dataList, fdataList を定義します。
-		 * 株価データのリストからはデータのリストと平均を計算したデータが返されます。
+		 * 株価のデータと ArrayList の dataList を定義します。
+		 * 株価データのリストからは平均を計算したデータが返されます。
 		 */ 
 		public override void calc()
 		{
 			base.calc();
 			StockItems itmList = RawStockData();
 			ArrayList dataList = new ArrayList();
-			ArrayList fdataList = new ArrayList();
 			ArrayList midList = new ArrayList();
 			int index;
 			for(index = 0; index < aspan - 1; index ++)
@@ -215,39 +214,12 @@ namespace StockSearch
 				
 				midList.Add(sum / aspan);
 			}
-			ArrayList sdList = new ArrayList();
-			for(int index2 = 0; index2 < aspan - 1; index2 ++)
-			{
-				sdList.Add(0.0f);
-			}
-			for(int index2 = aspan - 1; 
-				index2 < itmList.Count; 
-				index2 ++)
-			{
-				// 分散のみ計算
-				float sum = 0;
-				float dist = 0;
-				int index3;
-				for(index3 = index2 - (aspan - 1); 
-					index3 <= index2; 
-					index3 ++)
-				{
-					sum += itmList[index3].Close * itmList[index3].Close;
-					dist += itmList[index3].Close;
-				}
-				// 標準偏差
-				float dsd
-					= (float)System.Math.Sqrt((aspan * sum - dist * dist)) 
-					/ aspan;
-				sdList.Add(dsd);
-			}
 			// 表示データの作成
 			for(int index3 = 0;
 				index3 < itmList.Count;
 				index3 ++)
 			{
-				dataList.Add((float)(((float)midList[index3])));
-				fdataList.Add((float)(((float)midList[index3])));
+				dataList.Add(midList[index3]);
 			}
 			calcData = (float[])dataList.ToArray(typeof(float));
 		}
@@ -348,17 +320,9 @@ namespace StockSearch
 				dataList.Add((float)((float)midList[index3] + factor * (float)sdList[index3]));
 				fdataList.Add((float)((float)midList[index3] - factor * (float)sdList[index3]));
 			}
-//ボリンジャーバンド追加分　始まり
 			calcData = new float[itmList.Count][];
 			calcData[0] = (float[])dataList.ToArray(typeof(float));
 			calcData[1] = (float[])fdataList.ToArray(typeof(float));
-//ボリンジャーバンド追加分　終わり
-			if(dataList.Count >= bspan - 1)
-			{
-				float[] newData = new float[dataList.Count - (bspan - 1)];
-				dataList.CopyTo(bspan - 1, newData, 0, dataList.Count - (bspan - 1));
-				fdataList.CopyTo(bspan - 1, newData, 0, fdataList.Count - (bspan - 1));
-			}
 		}
 
 		/* ChartGraphBolinger.predraw は 基本クラス
@@ -481,12 +445,6 @@ namespace StockSearch
 			calcData[0] = (float[])dataList.ToArray(typeof(float));
 			calcData[1] = (float[])fdataList.ToArray(typeof(float));
 			calcData[2] = (float[])dstardataList.ToArray(typeof(float));
-			if(dataList.Count >= bspan - 1)
-			{
-				float[] newData = new float[dataList.Count - (bspan - 1)];
-				dataList.CopyTo(bspan - 1, newData, 0, dataList.Count - (bspan - 1));
-				fdataList.CopyTo(bspan - 1, newData, 0, fdataList.Count - (bspan - 1));
-			}
 		}
 
 		/*	ChartGraphBolingerP.predraw は、base.predraw を呼び出した後、描画に必要な
