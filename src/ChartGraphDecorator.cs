@@ -302,16 +302,16 @@ namespace StockSearch
 			for(int index2 = bspan - 1; index2 < itmList.Count; index2 ++)
 			{
 				// 分散のみ計算
-				double sum = 0;
-				double dist = 0;
+				double squareSum = 0;
+				double closeSum = 0;
 				for(int index3 = index2 - (bspan - 1); index3 <= index2; index3 ++)
 				{
-					sum += (double)itmList[index3].Close * itmList[index3].Close;
-					dist += itmList[index3].Close;
+					squareSum += (double)itmList[index3].Close * itmList[index3].Close;
+					closeSum += itmList[index3].Close;
 				}
 				// 分散計算終了　標準偏差
 				float dsd 
-					= (float)System.Math.Sqrt((bspan * sum - dist * dist)) 
+					= (float)System.Math.Sqrt((bspan * squareSum - closeSum * closeSum)) 
 					/ bspan;
 				sdList.Add(dsd);
 			}
@@ -388,7 +388,7 @@ namespace StockSearch
 			StockItems itmList = RawStockData();
 			ArrayList dataList = new ArrayList();
 			ArrayList fdataList = new ArrayList();
-			ArrayList dstardataList = new ArrayList();
+			ArrayList widthPercentList = new ArrayList();
 			ArrayList midList = new ArrayList();
 			for(int index = 0; index < bspan - 1; index ++)
 			{
@@ -412,16 +412,16 @@ namespace StockSearch
 			for(int index2 = bspan - 1; index2 < itmList.Count; index2 ++)
 			{
 				// 分散のみ計算
-				double sum = 0;
-				double dist = 0;
+				double squareSum = 0;
+				double closeSum = 0;
 				for(int index3 = index2 - (bspan - 1); index3 <= index2; index3 ++)
 				{
-					sum += (double)itmList[index3].Close * itmList[index3].Close;
-					dist += itmList[index3].Close;
+					squareSum += (double)itmList[index3].Close * itmList[index3].Close;
+					closeSum += itmList[index3].Close;
 				}
 				// 分散計算終了　標準偏差
 				float dsd
-					= (float)System.Math.Sqrt((bspan * sum - dist * dist)) / bspan;
+					= (float)System.Math.Sqrt((bspan * squareSum - closeSum * closeSum)) / bspan;
 				sdList.Add(dsd);
 
 			}
@@ -433,18 +433,18 @@ namespace StockSearch
 					= (float)midList[index3] - (float)factor * (float)sdList[index3];
 				dataList.Add(upperB);
 				fdataList.Add(lowerB);
-				float dstar = 0.0f;
+				float widthPercent = 0.0f;
 				if(itmList[index3].Close != 0)
 				{
-					dstar = ((upperB - lowerB) * 100.0f / itmList[index3].Close);
+					widthPercent = ((upperB - lowerB) * 100.0f / itmList[index3].Close);
 				}
-				dstardataList.Add(dstar);
+				widthPercentList.Add(widthPercent);
 			}
 
 			calcData = new float[itmList.Count][];
 			calcData[0] = (float[])dataList.ToArray(typeof(float));
 			calcData[1] = (float[])fdataList.ToArray(typeof(float));
-			calcData[2] = (float[])dstardataList.ToArray(typeof(float));
+			calcData[2] = (float[])widthPercentList.ToArray(typeof(float));
 		}
 
 		/*	ChartGraphBolingerP.predraw は、base.predraw を呼び出した後、描画に必要な
@@ -631,7 +631,7 @@ namespace StockSearch
 				index < canvas.DisplaySpan; 
 				index += 10)
 			{
-				int arrayPos
+				int barXpos
 					= canvas.BarWidth / 2 + (canvas.BarWidth + canvas.BarSpace) * index;
 				StockItem s = itmList[
 					itmList.Count - canvas.DisplaySpan + index];
@@ -639,7 +639,7 @@ namespace StockSearch
 					s.Stock_date.ToString("MM/dd"),
 					canvas.messageFont,
 					Brushes.White,
-					arrayPos,
+					barXpos,
 					0.0f);
 			}
 			g2.Dispose();
@@ -699,33 +699,33 @@ namespace StockSearch
 
 			float aveU = 0;
 			float aveD = 0;
-			for(int rpan = 1; rpan < rspan && rpan < itmList.Count; rpan ++)
+			for(int index = 1; index < rspan && index < itmList.Count; index ++)
 			{
-				float rsb = itmList[rpan].Close - itmList[rpan - 1].Close;
-				if(rsb > 0)
+				float change = itmList[index].Close - itmList[index - 1].Close;
+				if(change > 0)
 				{
-					aveU += rsb;
+					aveU += change;
 				}
 				else
 				{
-					aveD += rsb * -1;
+					aveD += change * -1;
 				}
 			}
 			aveU /= rspan - 1;
 			aveD /= rspan - 1;
 
-			for(int rpan2 = rspan; rpan2 < itmList.Count; rpan2 ++)
+			for(int index = rspan; index < itmList.Count; index ++)
 			{
-				float rsb = itmList[rpan2].Close - itmList[rpan2 - 1].Close;
+				float change = itmList[index].Close - itmList[index - 1].Close;
 				aveU *= rspan - 1;
 				aveD *= rspan - 1;
-				if(rsb > 0)
+				if(change > 0)
 				{
-					aveU += rsb;
+					aveU += change;
 				}
 				else
 				{
-					aveD += rsb * -1;
+					aveD += change * -1;
 				}
 				aveU /= rspan;
 				aveD /= rspan;
